@@ -4,8 +4,7 @@ using UnityEngine.EventSystems;
 public static class CheckClickUIObj
 {
     /// <summary>
-    /// Reads touches 0 and 1, so at least two touches must be active. Returns true only when both
-    /// are over UI.
+    /// Whether the pointer, the first touch where there is one, is over UI.
     /// </summary>
     public static bool CheckIsClickUIObj()
     {
@@ -18,7 +17,8 @@ public static class CheckClickUIObj
             objEvent.AddComponent<StandaloneInputModule>();
         }
         // 判断是否点击到UI上
-        return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)
-            && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId);
+        if (Input.touchCount > 0)
+            return EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+        return EventSystem.current.IsPointerOverGameObject();
     }
 }

@@ -201,7 +201,7 @@ public class HighRisersUI : MonoBehaviour
     public void SetNextUI()
     {
         _pauseUI.SetActive(false);
-        _pauseUI.GetComponent<HighRisersPause>().SetTimeScaleBool(false);
+        _pauseUI.GetComponent<ModificationsPause>().SetTimeScaleBool(false);
         GameObject a = _nextUI.transform.parent.gameObject;
         a.SetActive(true);
 
@@ -223,7 +223,7 @@ public class HighRisersUI : MonoBehaviour
     public void SetReturnUI()
     {
         _pauseUI.SetActive(false);
-        _pauseUI.GetComponent<HighRisersPause>().SetTimeScaleBool(false);
+        _pauseUI.GetComponent<ModificationsPause>().SetTimeScaleBool(false);
         GameObject a = _returnUI.transform.parent.gameObject;
         a.SetActive(true);
 

@@ -20,8 +20,8 @@ public class JiaWanJuCtrl : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            // The button only works in Idle; None is excluded too, although dragging allows it.
-            if (_hookCtrl._hookState == TheHookCtrl.HookState.None) return;
+            // The button only works in Idle; Disable is excluded too, although dragging allows it.
+            if (_hookCtrl._hookState == TheHookCtrl.HookState.Disable) return;
 
             if (_hookCtrl._hookState != TheHookCtrl.HookState.Idle) return;
 
@@ -46,7 +46,7 @@ public class JiaWanJuCtrl : MonoBehaviour
     private void OnMouseDrag()
     {
         if (_hookCtrl._hookState != TheHookCtrl.HookState.Idle
-            && _hookCtrl._hookState != TheHookCtrl.HookState.None) return;
+            && _hookCtrl._hookState != TheHookCtrl.HookState.Disable) return;
 
         Vector2 worldPos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
 

@@ -36,12 +36,12 @@ public class MddificationsNorPro : MonoBehaviour
             {
                 _curProgress -= Time.deltaTime * Speed;
                 _curProgress = _curProgress >= 0 ? _curProgress : 0;
-                // Each label shows one decimal place of the remaining value, from hundredths up to
-                // tens: 12.34 fills them as 4, 3, 2, 1 after the modulo.
-                _timeUI[0].text = (_curProgress / 0.01 % 10).ToString();
-                _timeUI[1].text = (_curProgress / 0.1 % 10).ToString();
-                _timeUI[2].text = (_curProgress / 1f % 10).ToString();
-                _timeUI[3].text = (_curProgress / 10f % 10).ToString();
+                // Each label shows one whole digit of the remaining value, from hundredths up to
+                // tens: 12.34 fills them as 4, 3, 2, 1.
+                _timeUI[0].text = ((int)(_curProgress / 0.01 % 10)).ToString();
+                _timeUI[1].text = ((int)(_curProgress / 0.1 % 10)).ToString();
+                _timeUI[2].text = ((int)(_curProgress / 1f % 10)).ToString();
+                _timeUI[3].text = ((int)(_curProgress / 10f % 10)).ToString();
                 // Marks are counted only while the bar drains after a win, where SetPro(true) has
                 // cleared _isFail; each 10 percent drop below _value calls AddMark once.
                 if(!_isFail)

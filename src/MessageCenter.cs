@@ -41,7 +41,7 @@ public class MessageCenter : MonoBehaviour
     /// <summary>
     /// 分发消息
     /// </summary>
-    public static void DispatchMessage(string messageType, MessageEntity msgEntity)
+    public static void DispatchMessage(string messageType, MessageEntity msgEntity = null)
     {
         // Null or empty names return early; a null key would make the lookup throw.
         if (string.IsNullOrEmpty(messageType))

@@ -168,6 +168,8 @@ public class ModificationsUI : MonoBehaviour
 
     public void SetLevelUI()
     {
+        // Shows the level that ModificationsManager.Tips has just saved.
+        _levelUI.text = PlayerPrefs.GetInt("ModiLevelIndex").ToString();
     }
 
     public void SetNextBtn(string DBName)

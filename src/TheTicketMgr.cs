@@ -122,8 +122,7 @@ public class TheTicketMgr : MonoBehaviour
             if (_curTicket == null)
                 return;
 
-            // Released more than 2 units from the visitor, the copy is left where it was dropped
-            // and blocks any further grab.
+            // Released more than 2 units from the visitor, the copy flies back like a wrong ticket.
             if (Vector3.Distance(_curTicket.transform.position, _curRole.transform.position) < 2)
             {
                 Debug.Log("给票角色");
@@ -141,6 +140,10 @@ public class TheTicketMgr : MonoBehaviour
                 {
                     SelectWrongTicket();
                 }
+            }
+            else
+            {
+                SelectWrongTicket();
             }
         }
     }
