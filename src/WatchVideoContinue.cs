@@ -19,7 +19,7 @@ public class WatchVideoContinue : Singleton<WatchVideoContinue>
     [SerializeField]
     private string _continueMsg;
     /// <summary>
-    /// 放弃时发送的消息（高楼：WVExitHighRisers），为空则不发送。
+    /// 放弃时发送的消息（高楼：WVExitHighRisers），为空则 MessageCenter 不分发。
     /// </summary>
     [SerializeField]
     private string _exitMsg;
@@ -49,9 +49,6 @@ public class WatchVideoContinue : Singleton<WatchVideoContinue>
     {
         Singleton<AudioManager>.Instance.PlayEffect("按钮");
         SetContinueUI(0, false);
-        if (!string.IsNullOrEmpty(_exitMsg))
-        {
-            MessageCenter.DispatchMessage(_exitMsg, null);
-        }
+        MessageCenter.DispatchMessage(_exitMsg, null);
     }
 }
