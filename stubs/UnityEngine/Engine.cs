@@ -505,13 +505,7 @@ namespace UnityEngine
 
         private static void EndOfFrame()
         {
-            while (s_DestroyQueue.Count > 0)
-            {
-                Object o = s_DestroyQueue[0];
-                s_DestroyQueue.RemoveAt(0);
-                DestroyNow(o);
-            }
-            s_Behaviours.RemoveAll(b => b.m_Destroyed);
+            DestroyQueued();
             LoadPendingScene();
         }
 
@@ -524,10 +518,22 @@ namespace UnityEngine
                 foreach (GameObject go in s_Objects.ToArray())
                     if (!go.m_Destroyed && go.m_TransformRaw.m_Parent == null && !go.m_Prefab && !go.m_DontDestroy)
                         DestroyNow(go);
-                s_Behaviours.RemoveAll(b => b.m_Destroyed);
                 s_ActiveScene = scene;
                 SceneManager.RaiseLoaded(scene);
+                // Destroys asked for while the scene loads (a duplicate singleton's Awake) are done before any Start.
+                DestroyQueued();
             }
+        }
+
+        private static void DestroyQueued()
+        {
+            while (s_DestroyQueue.Count > 0)
+            {
+                Object o = s_DestroyQueue[0];
+                s_DestroyQueue.RemoveAt(0);
+                DestroyNow(o);
+            }
+            s_Behaviours.RemoveAll(b => b.m_Destroyed);
         }
 
         internal static void Reset()
