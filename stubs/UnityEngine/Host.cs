@@ -50,7 +50,31 @@ namespace UnityEngine
                 if (IsScriptAssembly(a))
                     foreach (Type t in a.GetTypes())
                         if (!t.ContainsGenericParameters && t.TypeInitializer != null)
-                            t.TypeInitializer.Invoke(null, null);
+                            RerunTypeInitializer(t);
+        }
+
+        private static readonly Dictionary<Type, Action> s_TypeInitializers = new Dictionary<Type, Action>();
+
+        // ConstructorInfo.Invoke does not run a type initializer that has already run (.NET 7 on), so it is
+        // called through IL, after the runtime has run it once.
+        private static void RerunTypeInitializer(Type t)
+        {
+            // Fields without an initializer are not set by the type initializer: back to their defaults first.
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            if (t.TypeInitializer == null)
+                return;
+            if (!s_TypeInitializers.TryGetValue(t, out Action run))
+            {
+                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+                System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                s_TypeInitializers[t] = run = (Action)dm.CreateDelegate(typeof(Action));
+            }
+            run();
         }
 
         private static bool IsScriptAssembly(Assembly a)
@@ -121,6 +145,9 @@ namespace UnityEngine
             if (target == null || !target.activeInHierarchy)
                 return;
             PointerEventData data = new PointerEventData(EventSystem.current);
+            // The event system handles a tap inside a frame: a scene load it asks for waits until its handlers are done.
+            bool inFrame = Engine.s_InFrame;
+            Engine.s_InFrame = true;
             foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
             {
                 try
@@ -132,6 +159,9 @@ namespace UnityEngine
                     Debug.LogException(e);
                 }
             }
+            Engine.s_InFrame = inFrame;
+            if (!inFrame)
+                Engine.LoadPendingScene();
         }
 
         /// Two objects touching: triggers when either collider is a trigger, else collisions.
