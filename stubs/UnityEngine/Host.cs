@@ -49,7 +49,7 @@ namespace UnityEngine
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 if (IsScriptAssembly(a))
                     foreach (Type t in a.GetTypes())
-                        if (!t.ContainsGenericParameters && t.TypeInitializer != null)
+                        if (!t.ContainsGenericParameters)
                             RerunTypeInitializer(t);
         }
 
@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             // Fields without an initializer are not set by the type initializer: back to their defaults first.
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly)
+                if (!f.IsLiteral && !f.IsInitOnly && (f.Attributes & FieldAttributes.HasFieldRVA) == 0 && !t.Name.StartsWith("<"))
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             if (t.TypeInitializer == null)
                 return;
