@@ -124,11 +124,6 @@ namespace DG.Tweening
             return TweenRunner.KillTarget(target);
         }
 
-        public static int DOKill(this Material target)
-        {
-            return TweenRunner.KillTarget(target);
-        }
-
         static Tweener To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float end)
         {
             float from = 0f;

@@ -197,17 +197,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            s_Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
@@ -540,7 +532,6 @@ namespace UnityEngine.SceneManagement
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
     }
 
     public static class SceneManager

@@ -444,11 +444,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Any(e => ReferenceEquals(e.Owner, owner) && e.Method == method);
-        }
-
         private static void RunTimers()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())

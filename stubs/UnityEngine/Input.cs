@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get { return (float)s_Time; } }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -101,7 +100,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 
         public static bool GetKey(string name)
         {
@@ -222,9 +220,7 @@ namespace UnityEngine
         [SerializeField]
         private bool m_Orthographic = true;
 
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 
         public static Camera main
         {

@@ -73,24 +73,9 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Instantiate(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Engine.Instantiate(original, parent);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Instantiate(original, parent);
         }
 
         public static void Destroy(Object obj, float t = 0)
@@ -166,14 +151,9 @@ namespace UnityEngine
             set { gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return gameObject.tag == tag; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -216,11 +196,6 @@ namespace UnityEngine
             Engine.StopCoroutines(this, c => c.m_Routine == routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, c => c == routine);
-        }
-
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, c => true);
@@ -239,21 +214,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -437,36 +397,10 @@ namespace UnityEngine
                 Collect(child, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T c = t.m_GameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb)
-                    Engine.Send(mb, methodName, value == null ? new object[0] : new[] { value });
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Engine.SceneObjects())
                 if (go.name == name && go.activeInHierarchy)
-                    return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.SceneObjects())
-                if (go.tag == tag && go.activeInHierarchy)
                     return go;
             return null;
         }

@@ -19,11 +19,6 @@ namespace UnityEngine
 
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody2D>(); }
-        }
-
         internal virtual Rect WorldBox
         {
             get { Vector3 p = transform.position; return new Rect(p.x, p.y, 0, 0); }
@@ -64,9 +59,7 @@ namespace UnityEngine
         private bool m_Simulated = true;
 
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
         public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
         public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
 
@@ -100,10 +93,8 @@ namespace UnityEngine
             m_Other = other;
         }
 
-        public Collider2D collider { get { return m_Other; } }
         public GameObject gameObject { get { return m_Other.gameObject; } }
         public Transform transform { get { return m_Other.transform; } }
-        public Rigidbody2D rigidbody { get { return m_Other.attachedRigidbody; } }
     }
 
     public struct RaycastHit2D

@@ -61,8 +61,6 @@ namespace UnityEngine
         }
 
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -131,11 +129,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetParent(Transform p)
         {
             SetParent(p, true);
@@ -175,21 +168,11 @@ namespace UnityEngine
             m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
         }
 
-        public void Rotate(Vector3 eulers)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
         }
 
         public IEnumerator GetEnumerator()
