@@ -109,8 +109,6 @@ public class PFUI : MonoBehaviour
                 WaitToDoSomething.Instance.StopAllCoroutines();
                 SceneManager.LoadScene("保护企鹅");
                 AudioManager.Instance.StopAllEffectAndVoice();
-                // Counts retries; two or more show the help button at the next start.
-                PFMgr.FailCount++;
             });
         }
 
