@@ -12,6 +12,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
+        public static float time { get { return (float)s_Time; } }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 

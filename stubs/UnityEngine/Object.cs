@@ -215,6 +215,11 @@ namespace UnityEngine
         {
             Engine.CancelInvoke(this, null);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvoke(this, methodName);
+        }
     }
 
     public class YieldInstruction { }
@@ -356,6 +361,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
+            Check();
             foreach (Component c in m_Components)
                 if (type.IsInstanceOfType(c) && !c.m_Destroyed)
                     return c;
@@ -364,6 +370,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            Check();
             foreach (Component c in m_Components)
                 if (c is T t && !c.m_Destroyed)
                     return t;
@@ -395,6 +402,13 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (Transform child in t.m_Children.ToArray())
                 Collect(child, includeInactive, list);
+        }
+
+        public void SendMessage(string methodName, object value = null)
+        {
+            foreach (Component c in m_Components.ToArray())
+                if (c is MonoBehaviour mb)
+                    Engine.Send(mb, methodName, value == null ? new object[0] : new[] { value });
         }
 
         public static GameObject Find(string name)

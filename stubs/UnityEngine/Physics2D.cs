@@ -93,6 +93,7 @@ namespace UnityEngine
             m_Other = other;
         }
 
+        public Collider2D collider { get { return m_Other; } }
         public GameObject gameObject { get { return m_Other.gameObject; } }
         public Transform transform { get { return m_Other.transform; } }
     }
