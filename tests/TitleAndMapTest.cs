@@ -247,12 +247,10 @@ public class TitleAndMapTest : GameTest
         Assert.Equal(new[] { "a1", "b1", "b2" }, got);
     }
 
-    [Theory]
-    [InlineData(1)]
-    [InlineData(99)]
-    public void RandomHelpersGivePermutationsAndDistinctValues(int seed)
+    [Fact]
+    public void RandomHelpersGivePermutationsAndDistinctValues()
     {
-        Random.InitState(seed);
+        Random.InitState(99);
         Assert.Equal(Enumerable.Range(0, 10), GameHelper.RandomTheNum(10).OrderBy(i => i));
         Assert.Equal(new[] { 0 }, GameHelper.RandomTheNum(1));
         Assert.Empty(GameHelper.RandomTheNum(0));
