@@ -22,9 +22,13 @@ public class TitleScreenTest : GameTest
         Assert.Equal("Hit", GameObject.Find("Bone").GetComponent<UnityArmatureComponent>().animation.lastAnimationName);
         Assert.Contains("Start", Log);
         Run(0.7f);
+        Time.timeScale = 0;
+        Run(2);
         Assert.Equal("游戏入口", Scene);
+        Time.timeScale = 1;
         Run(0.2f);
         Assert.Equal("关卡选择", Scene);
+        Assert.NotNull(Object.FindObjectOfType<AudioManager>());
         Assert.NotNull(GameObject.Find("BGM_1"));
     }
 }
