@@ -7,7 +7,7 @@ namespace DG.Tweening
 
     public enum Ease { Linear, OutQuad, InCubic, OutBack, InOutBack, OutBounce, OutElastic }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     public class Tweener
     {
@@ -35,32 +35,26 @@ namespace DG.Tweening
             if (!started) { started = true; begin(); }
             if (duration <= 0f)
             {
-                if (loops < 0) { Apply(1f, 0); return false; }
+                if (loops < 0) { apply(1f); return false; }
                 doneLoops = loops;
-                Apply(EndFraction(loops - 1), loops - 1);
+                apply(EndFraction(loops - 1));
                 return true;
             }
             elapsed += dt;
             while (elapsed >= duration && (loops < 0 || doneLoops < loops)) { elapsed -= duration; doneLoops++; }
             if (loops >= 0 && doneLoops >= loops)
             {
-                Apply(EndFraction(loops - 1), loops - 1);
+                apply(EndFraction(loops - 1));
                 return true;
             }
             float f = elapsed / duration;
             bool back = loopType == LoopType.Yoyo && doneLoops % 2 == 1;
-            Apply(Eases.Evaluate(ease, back ? 1f - f : f), doneLoops);
+            apply(Eases.Evaluate(ease, back ? 1f - f : f));
             return false;
         }
 
         // Where loop i ends: a Yoyo's odd loops run back to the start.
         float EndFraction(int i) { return loopType == LoopType.Yoyo && i % 2 == 1 ? 0f : 1f; }
-
-        void Apply(float eased, int loop)
-        {
-            if (loopType == LoopType.Incremental && loop > 0) eased += loop;
-            apply(eased);
-        }
     }
 
     public static class TweenSettingsExtensions
