@@ -281,4 +281,26 @@ public class TowerGameTest : GameTest
         }
         Assert.Contains("失败界面", Log);
     }
+
+    [Fact]
+    public void MovingWallRisesOnThePlayerUntilItMeetsAFixedOne()
+    {
+        GameObject wall = Make("墙", null, typeof(BoxCollider2D), typeof(HighRisersWall2));
+        GameObject player = Make("Player", null, typeof(BoxCollider2D));
+        player.tag = "Player";
+        GameObject fixedWall = Make("Wall2", null, typeof(BoxCollider2D));
+        fixedWall.tag = "Wall2";
+        fixedWall.GetComponent<BoxCollider2D>().isTrigger = true;
+        Host.Frame();
+        Host.Contact(wall, player, ContactPhase.Enter);
+        Run(0.6f);
+        float risen = wall.transform.localPosition.y;
+        Assert.Contains(risen, new[] { 1.5f, 3f });
+        Host.Contact(wall, fixedWall, ContactPhase.Enter);
+        Host.Frame();
+        Host.Contact(wall, player, ContactPhase.Enter);
+        Run(0.6f);
+        Assert.Null(wall.GetComponent<HighRisersWall2>());
+        Assert.Equal(risen, wall.transform.localPosition.y);
+    }
 }
