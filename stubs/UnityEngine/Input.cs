@@ -218,8 +218,6 @@ namespace UnityEngine
         private float m_OrthographicSize = 5;
         [SerializeField]
         private float m_FieldOfView = 60;
-        [SerializeField]
-        private bool m_Orthographic = true;
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 
