@@ -185,6 +185,7 @@ public class TheTicketMgr : MonoBehaviour
     {
         // The copy flies back to where it was instantiated and is destroyed once the 0.5 second
         // move ends, which allows another grab.
+        _isCatchSmall = _isCatchBig = false;
         _curTicket.transform.DOMove(_curTicketOriginPos, 0.5f);
         SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(0.5f, () => Destroy(_curTicket));
         Debug.Log("拿错票音效");

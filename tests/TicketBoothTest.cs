@@ -85,8 +85,10 @@ public class TicketBoothTest : GameTest
                 Run(0.6f);
                 Drag(right, role.transform.position + new Vector3(0, 4)); // issue 8: too far, it comes back
                 Run(0.6f);
+                Drag(wrong, role.transform.position); // issue 13: the far drop counts no ticket as caught
+                Run(0.6f);
                 Assert.False(held.activeSelf);
-                Assert.Equal(2, Log.Count(m => m == "Wrong"));
+                Assert.Equal(3, Log.Count(m => m == "Wrong"));
                 Assert.Null(GameObject.Find(right.name + "(Clone)"));
             }
             Drag(right, role.transform.position);
