@@ -50,16 +50,6 @@ public class CandyShopTest : GameTest
         tips.gameObject.SetActive(true);
     }
 
-    void Drag(Vector3 to)
-    {
-        Host.Press(ScreenOf(_shovel.transform.position));
-        Host.Frame();
-        Host.Move(ScreenOf(to));
-        Host.Frame();
-        Host.Release();
-        Host.Frame();
-    }
-
     // Scoops `contacts` times in a pile, then drops the shovel's load over the bag.
     void ScoopAndDrop(GameObject pile, int contacts)
     {
@@ -113,13 +103,13 @@ public class CandyShopTest : GameTest
         Assert.Equal(1f, role.position.y, 3);
         Assert.Equal("Order", Customer().animation.lastAnimationName);
         Assert.True(_arrow.activeSelf);
-        Drag(Vector3.zero);
+        Drag(_shovel.transform.position, Vector3.zero);
         Assert.Equal(new Vector3(7, 1.7f), _shovel.transform.position);
         Run(6);
         Assert.True(_demo.activeSelf);
         Run(4);
         Assert.False(_arrow.activeSelf || _demo.activeSelf);
-        Drag(_piles[0].transform.position);
+        Drag(_shovel.transform.position, _piles[0].transform.position);
         Assert.True(Vector3.Distance(_piles[0].transform.position, _shovel.transform.position) < 0.01f);
 
         int wrong = Enumerable.Range(0, 8).First(k => !new[] { _img1.sprite.name, _img2.sprite.name }.Contains("Candy" + k));

@@ -51,14 +51,6 @@ public class ClawMachineTest : GameTest
         return go;
     }
 
-    private static void Press(GameObject go)
-    {
-        Host.Press(ScreenOf(go.transform.position));
-        Host.Frame();
-        Host.Release();
-        Host.Frame();
-    }
-
     private static void Drag(Claw c, float dx, Func<bool> until)
     {
         Vector3 p = c.Stick.transform.position;
@@ -73,7 +65,7 @@ public class ClawMachineTest : GameTest
 
     private static void Grab(Claw c, GameObject item)
     {
-        Press(c.Button);
+        Tap(c.Button.transform.position);
         Run(0.6f);
         Host.Contact(c.Hook, item, ContactPhase.Enter);
     }
@@ -146,7 +138,7 @@ public class ClawMachineTest : GameTest
         Assert.Equal(0.001f, Time.fixedDeltaTime);
         Assert.Equal("拖动遥感控制夹子", voice.GetComponent<AudioSource>().clip.name);
         Assert.True(finger.activeSelf);
-        Press(l0.Button);
+        Tap(l0.Button.transform.position);
         Assert.Equal(S.Disable, l0.Ctrl._hookState);
         Assert.Null(Last(l0.Button));
         Drag(l0, -2, () => l0.Hook.transform.position.x < -1.9f);
@@ -229,7 +221,7 @@ public class ClawMachineTest : GameTest
         Assert.InRange(c.Hook.transform.position.x, -4.4f - step, -4.4f + step);
         Assert.Equal(5.5f, c.Hook.transform.position.y);
 
-        Press(c.Button);
+        Tap(c.Button.transform.position);
         Assert.Equal(S.Down, c.Ctrl._hookState);
         Run(1.3f);
         Assert.InRange(c.Hook.transform.position.y, 2 - step, 2);
@@ -237,7 +229,7 @@ public class ClawMachineTest : GameTest
         Run(0.5f);
         Assert.Equal(S.Up, c.Ctrl._hookState);
         Assert.True(c.Grip <= 1.1f);
-        Press(c.Button);
+        Tap(c.Button.transform.position);
         Assert.Equal(S.Up, c.Ctrl._hookState);
         Run(1.3f);
         Assert.InRange(c.Hook.transform.position.y, 5.5f, 5.5f + step);
@@ -256,7 +248,7 @@ public class ClawMachineTest : GameTest
         List<string> tips = Hear("ShowTips");
         c.Root.SetActive(true);
         Run(0.1f);
-        Press(c.Button);
+        Tap(c.Button.transform.position);
         Run(0.3f);
         Host.Contact(c.Claws, wall, ContactPhase.Enter);
         Assert.Equal(S.Up, c.Ctrl._hookState);

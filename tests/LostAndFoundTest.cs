@@ -5,14 +5,6 @@ using Xunit;
 
 public class LostAndFoundTest : GameTest
 {
-    private static void Pick(ItemCtrl item)
-    {
-        Host.Press(ScreenOf(item.transform.position));
-        Host.Frame();
-        Host.Release();
-        Host.Frame();
-    }
-
     private static GameObject Hidden(string name)
     {
         GameObject go = Make(name);
@@ -98,12 +90,12 @@ public class LostAndFoundTest : GameTest
             ItemCtrl right = Assert.Single(slots, s => s.ThisItemIndex == data.FindItemIndex);
             if (r == 0)
             {
-                Pick(slots.First(s => s != right));
+                Tap(slots.First(s => s != right).transform.position);
                 Assert.Equal("不是我哦", voice.clip.name);
                 Run(1.1f);
                 Assert.NotNull(GameObject.Find("Container0"));
             }
-            Pick(right);
+            Tap(right.transform.position);
             Assert.Equal("没错就是我", voice.clip.name);
             Run(1.1f);
             Assert.Null(GameObject.Find("Container" + r));

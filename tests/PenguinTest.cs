@@ -141,17 +141,6 @@ public class PenguinTest : GameTest
         _mgr.gameObject.SetActive(true);
     }
 
-    void Tap(Vector3 world, int times = 1)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            Host.Press(ScreenOf(world));
-            Host.Frame();
-            Host.Release();
-            Host.Frame();
-        }
-    }
-
     GameObject UI(string path) => _ui.transform.Find(path).gameObject;
 
     int Stars(int level) => JsonUtility.FromJson<PFJson>(File.ReadAllText(Application.persistentDataPath + "/PFJsonConfig.Json")).PFDatas[level].Star;

@@ -25,16 +25,6 @@ public class TicketBoothTest : GameTest
         return t;
     }
 
-    private static void Drag(GameObject ticket, Vector3 to)
-    {
-        Host.Press(ScreenOf(ticket.transform.position));
-        Host.Frame();
-        Host.Move(ScreenOf(to));
-        Host.Frame();
-        Host.Release();
-        Host.Frame();
-    }
-
     [Fact]
     public void ThreeVisitorsGetTheRightTicketsAndTheGameEnds()
     {
@@ -81,17 +71,17 @@ public class TicketBoothTest : GameTest
             GameObject held = role.transform.Find("票").gameObject;
             if (v == 0)
             {
-                Drag(wrong, role.transform.position);
+                Drag(wrong.transform.position, role.transform.position);
                 Run(0.6f);
-                Drag(right, role.transform.position + new Vector3(0, 4)); // issue 8: too far, it comes back
+                Drag(right.transform.position, role.transform.position + new Vector3(0, 4)); // issue 8: too far, it comes back
                 Run(0.6f);
-                Drag(wrong, role.transform.position); // issue 13: the far drop counts no ticket as caught
+                Drag(wrong.transform.position, role.transform.position); // issue 13: the far drop counts no ticket as caught
                 Run(0.6f);
                 Assert.False(held.activeSelf);
                 Assert.Equal(3, Log.Count(m => m == "Wrong"));
                 Assert.Null(GameObject.Find(right.name + "(Clone)"));
             }
-            Drag(right, role.transform.position);
+            Drag(right.transform.position, role.transform.position);
             Assert.True(held.activeSelf);
             Assert.Same(right.GetComponent<SpriteRenderer>().sprite, held.GetComponent<SpriteRenderer>().sprite);
         }
