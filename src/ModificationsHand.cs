@@ -74,14 +74,9 @@ public class ModificationsHand : MonoBehaviour {
         if (_tipsbool)
         {
             // Pulses the hand (grow, then shrink) and repeats while the tips are on.
-            var tweener = transform.DOScale(1f, 0.3f).SetEase(_ease);
-            tweener.onComplete = () =>
+            transform.DOScale(1f, 0.3f).SetEase(_ease).onComplete = () =>
             {
-                tweener = transform.DOScale(0.7f, 0.5f).SetEase(_ease);
-                tweener.onComplete = () =>
-                {
-                    SetTips();
-                };
+                transform.DOScale(0.7f, 0.5f).SetEase(_ease).onComplete = SetTips;
             };
         }
     }
