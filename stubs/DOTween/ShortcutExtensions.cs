@@ -88,7 +88,7 @@ namespace DG.Tweening
         }
 
         // Alpha only
-        public static Tweener DOFade(this Image g, float end, float duration)
+        public static Tweener DOFade(this Graphic g, float end, float duration)
         {
             return To(g, duration, () => g.color.a, v => { var c = g.color; c.a = v; g.color = c; }, end);
         }
@@ -96,11 +96,6 @@ namespace DG.Tweening
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration)
         {
             return To(r, duration, () => r.color.a, v => { var c = r.color; c.a = v; r.color = c; }, end);
-        }
-
-        public static Tweener DOFade(this Text g, float end, float duration)
-        {
-            return To(g, duration, () => g.color.a, v => { var c = g.color; c.a = v; g.color = c; }, end);
         }
 
         public static Tweener DOFade(this Material m, float end, float duration)
@@ -156,7 +151,7 @@ namespace DG.Tweening
             return tw;
         }
 
-        // Exact at both ends; unclamped between (for overshooting eases and incremental loops).
+        // Exact at both ends; unclamped between (for overshooting eases).
         static float Lerp(float a, float b, float k)
         {
             if (k == 0f) return a;
