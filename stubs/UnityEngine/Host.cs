@@ -97,13 +97,7 @@ namespace UnityEngine
         /// A GameObject outside every scene: it gets no messages, Find does not see it, scene loads keep it.
         public static GameObject Prefab(string name, params Type[] components)
         {
-            GameObject go = new GameObject(name, true);
-            if (components.Contains(typeof(RectTransform)))
-                Engine.MakeRectTransform(go);
-            foreach (Type t in components)
-                if (t != typeof(RectTransform) && t != typeof(Transform))
-                    go.AddComponent(t);
-            return go;
+            return new GameObject(name, true, components);
         }
 
         public static void Frame(float seconds = FrameTime)

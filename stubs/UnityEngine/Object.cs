@@ -254,9 +254,12 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, new Type[0]) { }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name, params Type[] components) : this(name, false, components) { }
+
+        internal GameObject(string name, bool prefab, params Type[] components)
         {
             this.name = name;
+            m_Prefab = prefab;
             m_Transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
@@ -265,16 +268,6 @@ namespace UnityEngine
                 if (t != typeof(RectTransform) && t != typeof(Transform))
                     AddComponent(t);
             Engine.RefreshActive(this);
-        }
-
-        internal GameObject(string name, bool prefab)
-        {
-            this.name = name;
-            m_Prefab = prefab;
-            m_Transform = new Transform();
-            m_Transform.m_GameObject = this;
-            m_Components.Add(m_Transform);
-            Engine.Register(this);
         }
 
         internal void Check()
