@@ -37,11 +37,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, name = texture.name };
         }
     }
 
@@ -306,11 +305,6 @@ namespace UnityEngine
     {
         Chinese = 6,
         English = 10,
-        French = 14,
-        German = 15,
-        Japanese = 22,
-        Korean = 23,
-        Spanish = 34,
         ChineseSimplified = 40,
         ChineseTraditional = 41,
         Unknown = 42
@@ -340,16 +334,7 @@ namespace UnityEngine
                         return SystemLanguage.ChineseTraditional;
                     return n == "zh" ? SystemLanguage.Chinese : SystemLanguage.ChineseSimplified;
                 }
-                switch (c.TwoLetterISOLanguageName)
-                {
-                    case "en": return SystemLanguage.English;
-                    case "fr": return SystemLanguage.French;
-                    case "de": return SystemLanguage.German;
-                    case "ja": return SystemLanguage.Japanese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "es": return SystemLanguage.Spanish;
-                    default: return SystemLanguage.Unknown;
-                }
+                return c.TwoLetterISOLanguageName == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
             }
         }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)s_Time; } }
         public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
@@ -22,7 +21,6 @@ namespace UnityEngine
             deltaTime = seconds * timeScale;
             s_Time += deltaTime;
             unscaledTime += seconds;
-            frameCount++;
         }
 
         internal static void Reset()
@@ -33,7 +31,6 @@ namespace UnityEngine
             deltaTime = 0;
             unscaledDeltaTime = 0;
             unscaledTime = 0;
-            frameCount = 0;
         }
     }
 
