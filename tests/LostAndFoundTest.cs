@@ -5,13 +5,6 @@ using Xunit;
 
 public class LostAndFoundTest : GameTest
 {
-    private static GameObject Hidden(string name)
-    {
-        GameObject go = Make(name);
-        go.SetActive(false);
-        return go;
-    }
-
     [Fact]
     public void ThreeRoundsFindTheLostItemAndTheVisitorThanks()
     {

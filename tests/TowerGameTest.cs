@@ -34,13 +34,6 @@ public class TowerGameTest : GameTest
         return p;
     }
 
-    static GameObject Inert(string name, Transform parent = null)
-    {
-        GameObject go = Make(name, parent);
-        go.SetActive(false);
-        return go;
-    }
-
     static void Touch(Vector2 p)
     {
         Host.Press(p);
@@ -94,7 +87,7 @@ public class TowerGameTest : GameTest
         Set(pause, "_returnbtn", Btn("返回", menu.transform, 0, -200));
         Set(pause, "_modi", Make("游戏区"));
         pause.gameObject.SetActive(true);
-        GameObject win = Inert("成功", c), fail = Inert("失败", c);
+        GameObject win = Hidden("成功", c), fail = Hidden("失败", c);
         Transform winBtns = Make("成功按钮", win.transform).transform, failBtns = Make("失败按钮", fail.transform).transform;
         Set(ui, "_nextUI", Img("成功面板", win.transform, -1500));
         Set(ui, "_returnUI", Img("失败面板", fail.transform, -1500));
@@ -114,7 +107,7 @@ public class TowerGameTest : GameTest
         wv.gameObject.SetActive(true);
 
         HighRisersTips tips = Inactive<HighRisersTips>("提示");
-        Set(tips, "_prop", Enumerable.Range(0, 9).Select(i => Inert("提示" + i, tips.transform)).ToArray());
+        Set(tips, "_prop", Enumerable.Range(0, 9).Select(i => Hidden("提示" + i, tips.transform)).ToArray());
         foreach (string f in new[] { "_danger", "_arrow", "_dialogueBox", "_hand" })
             Set(tips, f, new Transform[0]);
         Set(tips, "_next", tips.transform);
@@ -130,8 +123,8 @@ public class TowerGameTest : GameTest
         p.transform.position = new Vector3(0, 1);
         Armature(Make("骨骼", p.transform), ("Run", 0.5f), ("Jump2", 0.3f));
         Make("粒子", p.transform, typeof(ParticleSystem));
-        Inert("跳伞", p.transform);
-        UnityArmatureComponent endDB = Armature(Inert("变身", p.transform), ("Transform", 1f), ("FlyIdle", 1f));
+        Hidden("跳伞", p.transform);
+        UnityArmatureComponent endDB = Armature(Hidden("变身", p.transform), ("Transform", 1f), ("FlyIdle", 1f));
         Set(pl, "_endDB", endDB);
         Set(pl, "_run", Make("跑", p.transform, typeof(AudioSource)).GetComponent<AudioSource>());
         Set(pl, "_land", Make("落地", p.transform, typeof(AudioSource)).GetComponent<AudioSource>());
@@ -140,14 +133,14 @@ public class TowerGameTest : GameTest
         Set(pl, "_mask", Make("幕", null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
         foreach ((string f, string anim) in new[] { ("_deliveryUpDB", "Idle"), ("_deliveryDownDB", "Idle3") })
         {
-            GameObject d = Inert(f);
+            GameObject d = Hidden(f);
             Armature(Make("骨骼", d.transform), (anim, 0.5f));
             Set(pl, f, d);
         }
         p.SetActive(true);
 
         HighRisersManager m = Inactive<HighRisersManager>("Manager");
-        GameObject[] bj = Enumerable.Range(0, 7).Select(i => Inert("背景" + i)).ToArray();
+        GameObject[] bj = Enumerable.Range(0, 7).Select(i => Hidden("背景" + i)).ToArray();
         bj[0].AddComponent<SpriteRenderer>();
         bj[0].SetActive(true);
         Set(m, "_bj", bj);
@@ -158,7 +151,7 @@ public class TowerGameTest : GameTest
         PromptingHand1 hand = Inactive<PromptingHand1>("提示手");
         hand.gameObject.AddComponent<SpriteRenderer>();
         Set(hand, "_waittime", 3f);
-        Inert("手", hand.transform);
+        Hidden("手", hand.transform);
         hand.gameObject.SetActive(true);
         HighRisersGoods goods = Inactive<HighRisersGoods>("云");
         goods.LeftGoods = new[] { Make("左云").transform };
@@ -166,8 +159,8 @@ public class TowerGameTest : GameTest
         goods.gameObject.SetActive(true);
         HighRisersIsChanese lang = Inactive<HighRisersIsChanese>("语言");
         lang.images = Enumerable.Range(0, 3).Select(i => Make("图" + i, lang.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>()).ToArray();
-        Set(lang, "_chanese", new[] { Inert("中文") });
-        Set(lang, "_english", new[] { Inert("英文") });
+        Set(lang, "_chanese", new[] { Hidden("中文") });
+        Set(lang, "_english", new[] { Hidden("英文") });
         lang.gameObject.SetActive(true);
     }
 
