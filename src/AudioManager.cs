@@ -22,6 +22,8 @@ public class AudioManager : Singleton<AudioManager>
     /// active.
     /// </summary>
     private List<AudioData> listVoicePool = new List<AudioData>();
+    // Each pooled object's pending free; a sound stopped early drops it, so it can't cut off the next sound in the slot
+    private Dictionary<GameObject, Coroutine> dicFreeSlot = new Dictionary<GameObject, Coroutine>();
     //是否静音
     private bool muteBGM = false;
     private bool muteEffect = false;
@@ -272,6 +274,8 @@ public class AudioManager : Singleton<AudioManager>
             {
                 tempData.audio.Stop();
                 tempData.obj.SetActive(false);
+                if (dicFreeSlot.TryGetValue(tempData.obj, out Coroutine free))
+                    StopCoroutine(free);
                 return true;
             }
         }
@@ -285,11 +289,15 @@ public class AudioManager : Singleton<AudioManager>
         {
             tempData.audio.Stop();
             tempData.obj.SetActive(false);
+            if (dicFreeSlot.TryGetValue(tempData.obj, out Coroutine free))
+                StopCoroutine(free);
         }
         foreach (AudioData tempData in listVoicePool)
         {
             tempData.audio.Stop();
             tempData.obj.SetActive(false);
+            if (dicFreeSlot.TryGetValue(tempData.obj, out Coroutine free))
+                StopCoroutine(free);
         }
     }
 
@@ -328,7 +336,7 @@ public class AudioManager : Singleton<AudioManager>
                     {
                         // Frees the slot after one clip length. Looping effects keep their slot
                         // until StopEffect or StopAllEffectAndVoice.
-                        StartCoroutine(InitEffectAudio(ac.length, tempData));
+                        dicFreeSlot[tempData.obj] = StartCoroutine(InitEffectAudio(ac.length, tempData));
                     }
                     havFind = true;
                     return tempData.audio;
@@ -351,7 +359,7 @@ public class AudioManager : Singleton<AudioManager>
                 //循环播放下不会启动协程
                 if (!loop)
                 {
-                    StartCoroutine(InitEffectAudio(ac.length, audioData));
+                    dicFreeSlot[audioData.obj] = StartCoroutine(InitEffectAudio(ac.length, audioData));
                 }
                 havFind = true;
                 // Pool objects outlive scene loads, so the pool keeps its members.
@@ -401,7 +409,7 @@ public class AudioManager : Singleton<AudioManager>
                     tempData.audio.loop = false;
                     tempData.audio.Play();
                     // Voices never loop, so every voice frees its slot after the clip length.
-                    StartCoroutine(InitEffectAudio(ac.length, tempData));
+                    dicFreeSlot[tempData.obj] = StartCoroutine(InitEffectAudio(ac.length, tempData));
                     havFind = true;
                     return tempData.audio;
                 }
@@ -420,7 +428,7 @@ public class AudioManager : Singleton<AudioManager>
                 audioData.audio.volume = PlayerPrefs.GetFloat("VoiceVolume");
                 audioData.audio.Play();
                 listVoicePool.Add(audioData);
-                StartCoroutine(InitEffectAudio(ac.length, audioData));
+                dicFreeSlot[audioData.obj] = StartCoroutine(InitEffectAudio(ac.length, audioData));
                 havFind = true;
                 DontDestroyOnLoad(audioData.obj);
                 return audioData.audio;

@@ -42,6 +42,8 @@ public class Finger_Tips : Singleton<Finger_Tips>
     {
         // Activate first so the tween and any animation run on a visible object.
         gameObject.SetActive(true);
+        // An earlier looping tween would otherwise keep moving the pointer against this one.
+        _tweener.Kill();
         // A loop count of -1 repeats forever; the tween then only stops through CloseFinger.
         if (loop)
             _tweener = transform.DOMove(endPos, time).SetLoops(-1);
@@ -60,6 +62,7 @@ public class Finger_Tips : Singleton<Finger_Tips>
     public void ShowFinger(Vector2 startPos,Vector2 endPos, float time, bool loop = true)
     {
         gameObject.SetActive(true);
+        _tweener.Kill();
         // Jumping to startPos before tweening makes each loop restart from this point rather than
         // wherever the pointer was left.
         transform.position = startPos;

@@ -14,6 +14,8 @@ public class GameStart : MonoBehaviour
         _btnStart.onClick.AddListener(() =>
         {
             Debug.Log("开始按钮音效");
+            // Only the first tap loads the level-select scene.
+            _btnStart.interactable = false;
             Singleton<AudioManager>.Instance.PlayEffect("Start",false);
             _btnStart.gameObject.GetComponentInChildren<UnityArmatureComponent>().animation.Play("Hit", 1);
 

@@ -37,9 +37,9 @@ public class GameUI : Singleton<GameUI>
     {
         Singleton<UI_ShowAd>.Instance.LoadNShow(false);
 
-        // Reference resolution follows orientation so the menu scales the same in landscape
-        // (1920x1080) and portrait (1080x2340).
-        if (Screen.orientation == ScreenOrientation.Landscape)
+        // Reference resolution follows orientation so the menu scales the same in landscape, either
+        // way round (1920x1080), and portrait (1080x2340).
+        if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
         {
             GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
         }

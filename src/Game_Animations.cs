@@ -105,7 +105,9 @@ public class Game_Animations : MonoBehaviour
     private void LoadToMiniGame()
     {
         // First finish stores 1 and opens level select. The second stores 2 and opens "汉字找茬".
-        // Every later one opens level select again.
+        // Every later one opens level select again. Neither Skip nor the finish can count it twice.
+        _btnSkip.interactable = false;
+        _isAnimFinish = false;
         _playTimes++;
         PlayerPrefs.SetInt("PlayTimes",_playTimes);
         if (_playTimes == 2)

@@ -27,8 +27,8 @@ public class HighRisersManager : MonoBehaviour
 
     void Start()
     {
-        // The screen is set to portrait upside down.
-        Screen.orientation = ScreenOrientation.PortraitUpsideDown;
+        // The screen is set to portrait.
+        Screen.orientation = ScreenOrientation.Portrait;
         _bg = GameObject.Find("BG").GetComponent<HighRisersBG>();
         _ui = GameObject.Find("Canvas").GetComponent<HighRisersUI>();
         _player = GameObject.Find("Player").GetComponent<HighRisersPlayer>();

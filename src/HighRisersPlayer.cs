@@ -541,6 +541,8 @@ public class HighRisersPlayer : MonoBehaviour
 				}
 				collision.gameObject.GetComponent<SpriteRenderer>().material.DOFade(0.5f, 0.5f).SetLoops(-1);
 				Destroy(collision.gameObject, _droptime);
+				// The floor's own copy of the material goes with it, and its flashing tween with that.
+				Destroy(collision.gameObject.GetComponent<SpriteRenderer>().material, _droptime);
 			}
 		}
 	}

@@ -19,12 +19,13 @@ public class JiaWanJuMgr : MonoBehaviour
     void OnDestroy()
     {
         MessageCenter.RemoveMsgListener("FinishOne", OnFinishOne);
+        Time.fixedDeltaTime = 0.02f;
     }
 
     void Start()
     {
         // A 1ms physics step keeps fast bodies such as the thrown bear from passing through
-        // colliders; the 0.02 default is restored when the game ends.
+        // colliders; the 0.02 default is restored when the game ends or the scene is left.
         Time.fixedDeltaTime = 0.001f;
 
         for (int i = 0; i < _levels.Length; i++)

@@ -36,6 +36,7 @@ public class MddificationsNorPro : MonoBehaviour
             {
                 _curProgress -= Time.deltaTime * Speed;
                 _curProgress = _curProgress >= 0 ? _curProgress : 0;
+                ResetTexture();
                 // Each label shows one whole digit of the remaining value, from hundredths up to
                 // tens: 12.34 fills them as 4, 3, 2, 1.
                 _timeUI[0].text = ((int)(_curProgress / 0.01 % 10)).ToString();

@@ -52,8 +52,8 @@ public class ModificationsCharacters : MonoBehaviour
             //老师
             VoiceManager.Instance.PlayVoices("不对哦");
             Singleton<AudioManager>.Instance.PlayEffect("时间到", false);
-            // A wrong pick only shakes the board and changes the hint; it costs no time and does
-            // not end the level.
+            // A wrong pick shakes the board and changes the hint; it costs a life but no time, and
+            // the third one ends the level.
             ModificationsManager.Instance.Chance(true);
             Debug.Log("点击到正确的文字");
         }

@@ -41,6 +41,8 @@ public class ModificationsManager : MonoBehaviour
     private int _index;
     private bool _isBad = false;       //判断是否为错别字
     private int _badCount;             //需要找出的错别字数量
+    private Coroutine _failFont;       //闪烁失败文字
+    private Coroutine _createGem;      //生成文字
     void Awake()
     {
         Instance = this;
@@ -120,19 +122,6 @@ public class ModificationsManager : MonoBehaviour
         _errorFontCount = 0;
         _levelIndex++;
         _errorFont++;
-        // The time limit is set by the error count: 7 seconds normally, 9 for four errors, 11 for
-        // five; practice mode always gets 10.
-        _time = 7;
-        if (_errorFont == 4)
-            _time = 9;
-        if (_errorFont == 5)
-            _time = 11;
-        if (IsLevel)
-        {
-            _time = 10;
-        }
-        _ui.SetTime(_time);
-        MddificationsNorPro.Instance.SetMaxPro(_time);
         //转场
         switch (_levelIndex)
         {
@@ -153,6 +142,19 @@ public class ModificationsManager : MonoBehaviour
                 break;
 
         }
+        // The time limit is set by the error count: 7 seconds normally, 9 for four errors, 11 for
+        // five; practice mode always gets 10.
+        _time = 7;
+        if (_errorFont == 4)
+            _time = 9;
+        if (_errorFont == 5)
+            _time = 11;
+        if (IsLevel)
+        {
+            _time = 10;
+        }
+        _ui.SetTime(_time);
+        MddificationsNorPro.Instance.SetMaxPro(_time);
         // Progress is saved only when it goes past the stored level, so replaying easier levels
         // keeps the best result.
         if (_levelIndex >= PlayerPrefs.GetInt("ModiLevelIndex"))
@@ -171,8 +173,12 @@ public class ModificationsManager : MonoBehaviour
             Debug.Log("完成所有关卡。胜利");
             SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(4, () =>
             {
-                PlayerPrefs.SetInt("ModiLevelIndex", 1);
-                PlayerPrefs.SetInt("ModiErrorFont", 1);
+                // Practice leaves the main game's saved progress alone.
+                if (!IsLevel)
+                {
+                    PlayerPrefs.SetInt("ModiLevelIndex", 1);
+                    PlayerPrefs.SetInt("ModiErrorFont", 1);
+                }
                 SceneManager.LoadScene("汉字找茬");
             });
         }
@@ -203,7 +209,7 @@ public class ModificationsManager : MonoBehaviour
         {
             Destroy(_tips);
         }
-        StartCoroutine(FailFont());
+        _failFont = StartCoroutine(FailFont());
     }
     //闪烁失败文字
     IEnumerator FailFont()
@@ -243,7 +249,8 @@ public class ModificationsManager : MonoBehaviour
         // RandomBadItem.
         if (_errorFontCount >= _badCount)
         {
-            StopCoroutine(FailFont());
+            if (_failFont != null)
+                StopCoroutine(_failFont);
             Debug.Log("胜利 计算分数");
             Singleton<AudioManager>.Instance.PlayEffect("胜利1", false);
             //倒计时Ui
@@ -270,7 +277,8 @@ public class ModificationsManager : MonoBehaviour
     //洗牌
     public void Reciprocal()
     {
-        StopCoroutine(CreateGem(_fontCount));
+        if (_createGem != null)
+            StopCoroutine(_createGem);
 
         _istime = false;
         // The list is cleared here because RandomBadItem adds to it and stops once it is full.
@@ -291,7 +299,7 @@ public class ModificationsManager : MonoBehaviour
     {
         transform.GetChild(0).gameObject.SetActive(false);
         _istime = true;
-        StartCoroutine(CreateGem(_fontCount));
+        _createGem = StartCoroutine(CreateGem(_fontCount));
     }
     //生成文字
     IEnumerator CreateGem(int gemCount)

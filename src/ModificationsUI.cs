@@ -190,8 +190,8 @@ public class ModificationsUI : MonoBehaviour
     }
 
     /// <summary>
-    /// When b is true, one life is removed and the player's hit animation plays. Once no lives
-    /// remain, the round fails. When b is false, all three lives are restored.
+    /// When b is true, one life is removed and the player's hit animation plays. Losing the last
+    /// life fails the round. When b is false, all three lives are restored.
     /// </summary>
     public void Chance(bool b)
     {
@@ -202,12 +202,16 @@ public class ModificationsUI : MonoBehaviour
                 _chance.transform.GetChild(_child).DOScale(2, 0.5f);
                 _chance.transform.GetChild(_child).GetComponent<Image>().DOFade(0, 0.5f);
                 _child--;
+                // The last life lost fails the round.
+                if (_child < 0)
+                    ModificationsManager.Instance.Fail();
 
                 // The two flags keep overlapping hits from fighting over the player's moves. A hit
                 // during the move back in is ignored, and a later hit cancels a pending move back.
                 if (isPlayerExit1)
                     return;
                 isPlayerExit = true;
+                int hit = ++playerHits;
                 _playerDB.animation.Play("3", 1);
                 _player.DOAnchorPosX(-200, 0.1f).onComplete = () => {
                     isPlayerExit = false;
@@ -215,7 +219,7 @@ public class ModificationsUI : MonoBehaviour
                     // The move back waits until 3 seconds before the end of the hit animation's
                     // total time.
                     SingletonMono<WaitToDoSomething>.Instance.WaitForTimeToDo(i - 3, () => {
-                        if(isPlayerExit)
+                        if(isPlayerExit || hit != playerHits)
                         {
                             return;
                         }
@@ -251,6 +255,7 @@ public class ModificationsUI : MonoBehaviour
     }
     bool isPlayerExit = false;
     bool isPlayerExit1 = false;
+    int playerHits = 0;
     public void SetTime(float time)
     {
         // A time of exactly 0 hides the progress bar instead of setting it.

@@ -46,7 +46,7 @@ public class PFTipsUI : MonoBehaviour
                 maxIndex = 4;
                 // Child 0 is the backdrop; pages start at _index and stop before maxIndex, so
                 // level 1 shows children 1 to 3.
-                _tips.DOLocalMoveX(_tips.position.x + 5, 1).SetEase(Ease.Linear).SetLoops(-1,LoopType.Yoyo);
+                _tips.DOLocalMoveX(_tips.localPosition.x + 5, 1).SetEase(Ease.Linear).SetLoops(-1,LoopType.Yoyo);
                 SetTipsUI();
 
                 VoiceManager.Instance.PlayVoices("拖动手指移动箱子");

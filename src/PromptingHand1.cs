@@ -37,12 +37,11 @@ public class PromptingHand1 : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        _isplay = false;
     }
     void Start()
     {
        _sprite = GetComponent<SpriteRenderer>();
-
-        _isplay = false;
     }
 
     // Update is called once per frame

@@ -349,6 +349,7 @@ public class TheTicketMgr : MonoBehaviour
     private void OnRoleMoveComplete()
     {
         Destroy(_curRole.gameObject);
+        Destroy(_curRoleSide);
         _count++;
 
         if (_count >= 3)

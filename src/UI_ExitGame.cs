@@ -101,7 +101,7 @@ public class UI_ExitGame : Singleton<UI_ExitGame>
         if (objExitUI.activeSelf)
             return;
         //判断是否为横屏
-        if (Screen.orientation == ScreenOrientation.Landscape)
+        if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
         {
             GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
         }

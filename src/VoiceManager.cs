@@ -77,14 +77,17 @@ public class VoiceManager : MonoBehaviour
     #region 多个语言通过延时播放
 
     //播放多个语音
-    public void PlayVoices(string[] voiceNames)
+    // next is true only for the delayed call that goes on with the same sequence.
+    public void PlayVoices(string[] voiceNames, bool next = false)
     {
 
         if (voiceNames == null || voiceNames.Length <= 0)
             return;
         //设置最后一个语音播放结束
-        if (_index == 1000)
+        // A call from outside also drops a pending sequence and starts from the first name.
+        if (_index == 1000 || !next)
         {
+            StopAllCoroutines();
             _index = 0;
         }
         // Three names play indexes 0, 1 and 2; at index 3 the sequence ends and resets to 1000.
@@ -110,7 +113,7 @@ public class VoiceManager : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         _index++;
-        PlayVoices(voiceNames);
+        PlayVoices(voiceNames, true);
     }
     //暂停延时回调播放语音
     public void StopDelayCallVoices()

@@ -251,6 +251,44 @@ public class CharacterSpottingTest : GameTest
     }
 
     [Fact]
+    public void TheThirdWrongPickUsesUpTheLivesAndFailsTheLevel()
+    {
+        Start(3, 3);
+        Deal();
+        ModificationsCharacters[] wrong = Cells().Where(c => !c.IsBadGem).Take(3).ToArray();
+        Host.Tap(wrong[0].gameObject);
+        Host.Tap(wrong[1].gameObject);
+        Assert.DoesNotContain("失败", Log);
+        Host.Tap(wrong[2].gameObject);
+        Assert.Contains("失败", Log);
+    }
+
+    [Fact]
+    public void FinishingPracticeKeepsTheMainGamesSavedProgress()
+    {
+        PlayerPrefs.SetInt("ModiLevelIndex", 8);
+        PlayerPrefs.SetInt("ModiErrorFont", 4);
+        OnScene("汉字找茬", () =>
+        {
+            Build();
+            ModificationsManager.Instance.IsLevel = true;
+        });
+        Load("汉字找茬");
+        Host.Frame();
+        for (int level = 1; level <= 3; level++)
+        {
+            Deal();
+            foreach (ModificationsCharacters c in Cells().Where(c => c.IsBadGem).ToArray())
+                Host.Tap(c.gameObject);
+            Run(0.6f);
+            Host.Tap(_nextBtn.gameObject);
+            Run(0.6f);
+        }
+        Run(4f);
+        Assert.Equal((8, 4), (PlayerPrefs.GetInt("ModiLevelIndex"), PlayerPrefs.GetInt("ModiErrorFont")));
+    }
+
+    [Fact]
     public void PauseFreezesTimerAndPanelUntilContinueAndReturnLoadsTitle()
     {
         Start(2, 2);

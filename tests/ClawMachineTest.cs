@@ -207,6 +207,19 @@ public class ClawMachineTest : GameTest
     }
 
     [Fact]
+    public void LeavingBeforeTheLastLevelRestoresThePhysicsStep()
+    {
+        JiaWanJuMgr mgr = Inactive<JiaWanJuMgr>("JiaWanJuMgr");
+        Set(mgr, "_levels", new[] { Make("Level") });
+        mgr.gameObject.SetActive(true);
+        Host.Frame();
+        Assert.Equal(0.001f, Time.fixedDeltaTime);
+        Load("关卡选择");
+        Host.Frame();
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
+    }
+
+    [Fact]
     public void HookIsClampedAndCyclesDownCloseUpBackOpen()
     {
         MainCamera();

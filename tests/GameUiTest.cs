@@ -83,6 +83,12 @@ public class GameUiTest : GameTest
         Run(1.1f);
         Assert.Same(click, am.PlayEffect("Right"));
         Assert.Equal("Right", click.gameObject.name);
+        // A sound stopped early frees its slot; the next sound there still plays its whole length.
+        am.StopEffect("Right");
+        Run(0.5f);
+        Assert.Same(click, am.PlayEffect("Wrong"));
+        Run(0.6f);
+        Assert.True(click.gameObject.activeSelf);
 
         UnityEngine.Object.Destroy(am.gameObject);
         Host.Frame();
@@ -116,6 +122,11 @@ public class GameUiTest : GameTest
         Run(3);
         Assert.Null(src.clip);
         Assert.Equal("谢谢你", vm.PlayVoices("谢谢你").name);
+        // A sequence stalled on a name without a clip does not make the next one skip its first line.
+        vm.PlayVoices(new[] { "谢谢", "无此语音" });
+        Run(1.1f);
+        vm.PlayVoices(lines);
+        Assert.Equal("谢谢", src.clip.name);
     }
 
     [Fact]
@@ -163,7 +174,9 @@ public class GameUiTest : GameTest
         Host.Frame();
         Assert.Equal(2, loads);
         Assert.Equal(1, Time.timeScale);
+        Screen.orientation = ScreenOrientation.LandscapeRight;
         Host.Tap(pause.gameObject);
+        Assert.Equal(new Vector2(1920, 1080), GameObject.Find("GameUI").GetComponent<CanvasScaler>().referenceResolution);
         Host.Tap(back.gameObject);
         Host.Frame();
         Assert.Equal("关卡选择", Scene);
@@ -196,9 +209,11 @@ public class GameUiTest : GameTest
         Host.Frame();
         Assert.False(dialog.activeSelf);
         Load("关卡选择");
+        Screen.orientation = ScreenOrientation.LandscapeRight;
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
         Assert.True(dialog.activeSelf);
+        Assert.Equal(new Vector2(1920, 1080), GameObject.Find("ExitUI").GetComponent<CanvasScaler>().referenceResolution);
         Assert.Equal(0, Time.timeScale);
         string pack = UIMoreGameConfig.Instance.SpreadUIList.Single(n => n.Sprite == icon.sprite.name).Packname;
         Host.Tap(go.gameObject);

@@ -173,6 +173,7 @@ public class TowerGameTest : GameTest
         OnScene("HighRisers", () => Build(true));
         Load("HighRisers");
         Run(1.2f);
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
         Button[] lv = Enumerable.Range(0, 3).Select(Level).ToArray();
         Assert.Equal(new[] { true, true, false }, lv.Select(b => b.interactable));
         Assert.Equal(new[] { false, false, true }, lv.Select(b => b.transform.Find("锁").gameObject.activeSelf));
@@ -273,6 +274,19 @@ public class TowerGameTest : GameTest
             Assert.True(fail.activeSelf);
         }
         Assert.Contains("失败界面", Log);
+    }
+
+    [Fact]
+    public void HandAskedToShowBeforeItsStartStillHidesOnATap()
+    {
+        PromptingHand1 hand = Inactive<PromptingHand1>("提示手");
+        Set(hand, "_waittime", 3f);
+        GameObject finger = Hidden("手", hand.transform);
+        hand.gameObject.SetActive(true);
+        PromptingHand1.Instance.OnTipsPlay();
+        Assert.True(finger.activeSelf);
+        Touch(Empty);
+        Assert.False(finger.activeSelf);
     }
 
     [Fact]

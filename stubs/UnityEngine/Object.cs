@@ -196,6 +196,11 @@ namespace UnityEngine
             Engine.StopCoroutines(this, c => c.m_Routine == routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.StopCoroutines(this, c => c == routine);
+        }
+
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, c => true);
